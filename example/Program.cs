@@ -108,14 +108,12 @@ public static class Game
     public static void Command(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var heroineMove = GameObject.Find("TransparentBackground").GetComponent<HeroineMove>();
-        var flash = GameObject.Find("Flash").GetComponent<FlashController>();
         switch (words.Length == 0 ? "" : words[0])
         {
             case "":
                 break;
             case "start":
-                GameObject.Find("GameManager").GetComponent<GameManager>().OnClickGameStart();
+                Find<GameManager>("GameManager").OnClickGameStart();
                 break;
             case "enter" when words.Length == 2:
             case "exit" when words.Length == 2:
@@ -130,29 +128,30 @@ public static class Game
                 handler.Invoke(card.GetComponent<CardManager>(), null);
                 break;
             case "bgm" when words.Length == 2:
-                GameObject.Find("Setting").GetComponent<CustomSetting>().SetBGM(Number(words[1]));
+                Find<CustomSetting>("Setting").SetBGM(Number(words[1]));
                 break;
             case "se" when words.Length == 2:
-                GameObject.Find("Setting").GetComponent<CustomSetting>().SetSE(Number(words[1]));
+                Find<CustomSetting>("Setting").SetSE(Number(words[1]));
                 break;
             case "novel":
-                GameObject.Find("NovelTestButton").GetComponent<NovelTestButton>().OnClickNovelStart();
+                Find<NovelTestButton>("NovelTestButton").OnClickNovelStart();
                 break;
             case "drag" when words.Length == 5:
+                var heroineMove = Find<HeroineMove>("TransparentBackground");
                 heroineMove.OnBeginDrag(new PointerEventData { position = new Vector2(Number(words[1]), Number(words[2])) });
                 heroineMove.OnDrag(new PointerEventData { position = new Vector2(Number(words[3]), Number(words[4])) });
                 break;
             case "leftclick":
-                heroineMove.OnPointerClick(new PointerEventData { pointerId = -1 });
+                Find<HeroineMove>("TransparentBackground").OnPointerClick(new PointerEventData { pointerId = -1 });
                 break;
             case "rightclick":
-                heroineMove.OnPointerClick(new PointerEventData { pointerId = -2 });
+                Find<HeroineMove>("TransparentBackground").OnPointerClick(new PointerEventData { pointerId = -2 });
                 break;
             case "flash" when words.Length == 2:
-                flash.FlashStart(Number(words[1]));
+                Find<FlashController>("Flash").FlashStart(Number(words[1]));
                 break;
             case "flashend":
-                flash.FlashEnd();
+                Find<FlashController>("Flash").FlashEnd();
                 break;
             case "wait" when words.Length == 2:
                 for (int frames = (int)Math.Round(Number(words[1]) / FrameTime); frames > 0; frames--)
@@ -175,6 +174,8 @@ public static class Game
                 break;
         }
     }
+
+    static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
