@@ -70,7 +70,7 @@ namespace UnityEngine
         public override string ToString() => name;
 
         /// <summary>
-        /// Copies a prefab (or any object) into the scene as a new root; the copy's references to the
+        /// Copies a prefab (or any game object) into the scene as a new root; the copy's references to the
         /// original's own objects and components point at their copies.
         /// </summary>
         public static GameObject Instantiate(GameObject original)
@@ -267,7 +267,7 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             var behaviours = new List<MonoBehaviour>();
-            foreach (var gameObject in new List<GameObject>(ActiveObjects()))
+            foreach (var gameObject in ActiveObjects())
             {
                 foreach (var component in gameObject.components)
                 {
