@@ -94,11 +94,13 @@ public class GameManager : MonoBehaviour
 
         tips.SetActive(false);
 
-        // Cards from the previous round are removed here; Destroy on a null field is ignored on
-        // the first start.
+        // Cards and letterboxes from the previous round are removed here; Destroy on a null field
+        // is ignored on the first start.
         Destroy(card);
         Destroy(playerCard);
         Destroy(targetCard);
+        Destroy(letterBox1);
+        Destroy(letterBox2);
 
         gameStartFlg = true;
 
@@ -166,6 +168,9 @@ public class GameManager : MonoBehaviour
         int rnd = 0;
         int result = 0;
 
+        // A draw's cards are removed before the next pick's are made.
+        Destroy(playerCard);
+        Destroy(targetCard);
         playerCard = Instantiate(prefabPlayerCard);
         targetCard = Instantiate(prefabTargetCard);
 
