@@ -105,6 +105,8 @@ public class HeroineMove : MonoBehaviour, IDragHandler, IPointerClickHandler, IB
     {
         if (animation)
         {
+            //演出中もドラッグ位置を更新（演出後に続けたドラッグで古い位置を使わない）
+            pos = Camera.main.ScreenToWorldPoint(eventData.position);
             return;
         }
 
