@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Audio;
 using Naninovel;
 
 public class CustomSetting : MonoBehaviour
@@ -15,8 +14,6 @@ public class CustomSetting : MonoBehaviour
     public void SetBGM(float volume)
     {
         var audioManager = Engine.GetService<IAudioManager>();
-        var audioMixer = audioManager.AudioMixer;
-
         Debug.Log("BGM2b = " + volume);
 
         //ボリューム調整
@@ -32,8 +29,6 @@ public class CustomSetting : MonoBehaviour
     public void SetSE(float volume)
     {
         var audioManager = Engine.GetService<IAudioManager>();
-        var audioMixer = audioManager.AudioMixer;
-
         Debug.Log("SFX2b = " + volume);
 
         //ボリューム調整

@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour
         CardManager cardManager = card.GetComponent<CardManager>();
         // Locks card clicks until the slide-in ends; drawStart repeats the same pattern.
         cardManager.animation = true;
-        Tweener tween = card.transform.DOMove(new Vector2(3.7f, 2.5f), 0.5f).OnComplete
+        card.transform.DOMove(new Vector2(3.7f, 2.5f), 0.5f).OnComplete
         (
             () =>
             {
@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour
         //あいこ時のグー・チョキ・パーを画面右端に移動
         CardManager cardManager = card.GetComponent<CardManager>();
         cardManager.animation = true;
-        Tweener tween = card.transform.DOMove(new Vector2(3.7f, 2.5f), 0.5f).OnComplete
+        card.transform.DOMove(new Vector2(3.7f, 2.5f), 0.5f).OnComplete
         (
             () =>
             {
@@ -239,7 +239,7 @@ public class GameManager : MonoBehaviour
         
 
         //あいこ時のグー・チョキ・パーを画面外に移動
-        Tweener tween = card.transform.DOMove(new Vector2(9f, 2.5f), 0.5f);
+        card.transform.DOMove(new Vector2(9f, 2.5f), 0.5f);
         // Sprites must be set right after instantiation so the cards never show the prefab's
         // default image.
         rpsSet(selectRPS, rnd);

@@ -69,7 +69,7 @@ public class HeroineMove : MonoBehaviour, IDragHandler, IPointerClickHandler, IB
         heroine.SetActive(true);
         animation = true;
 
-        Tweener tween = heroine.transform
+        heroine.transform
         .DOMoveY(-maxmin, 3)
         .SetEase(Ease.InOutCubic) //オートスクロールの演出を待つ
         .SetDelay(1.5f)

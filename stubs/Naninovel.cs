@@ -3,7 +3,6 @@
 // saved). The story scripts and sounds themselves are content this project does not hold.
 using System.Globalization;
 using UniRx.Async;
-using UnityEngine.Audio;
 
 namespace Naninovel
 {
@@ -15,7 +14,6 @@ namespace Naninovel
 
     public interface IAudioManager
     {
-        AudioMixer AudioMixer { get; }
         float BgmVolume { get; set; }
         float SfxVolume { get; set; }
         UniTask PlaySfxAsync(string path);
@@ -54,7 +52,6 @@ namespace Naninovel
 
     class Services : IAudioManager, IScriptPlayer, ITextPrinterManager, IStateManager, ICustomVariableManager
     {
-        public AudioMixer AudioMixer { get; } = new AudioMixer { name = "AudioMixer" };
         public float BgmVolume { get; set; } = 1f;
         public float SfxVolume { get; set; } = 1f;
         public PlayerSkipMode SkipMode { get; set; }

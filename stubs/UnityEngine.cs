@@ -318,13 +318,6 @@ namespace UnityEngine.EventSystems
     }
 }
 
-namespace UnityEngine.Audio
-{
-    public class AudioMixer : Object
-    {
-    }
-}
-
 namespace UnityEngine.UI
 {
     // The scripts import this namespace and call nothing in it.
