@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void result(int selectRPS)
     {
-        int rnd = 0;
+        int targetRPS = 0;
         int result = 0;
 
         // A draw's cards are removed before the next pick's are made.
@@ -206,35 +206,35 @@ public class GameManager : MonoBehaviour
             // choki for the heroine.
             if (selectRPS == CommonConst.RPS_CHOKI)
             {
-                rnd = CommonConst.RPS_PAA;
+                targetRPS = CommonConst.RPS_PAA;
             }
             else if (selectRPS == CommonConst.RPS_GUU)
             {
-                rnd = CommonConst.RPS_CHOKI;
+                targetRPS = CommonConst.RPS_CHOKI;
             }
             else if (selectRPS == CommonConst.RPS_PAA)
             {
-                rnd = CommonConst.RPS_GUU;
+                targetRPS = CommonConst.RPS_GUU;
             }
         }
         else if (result == CommonConst.LOSE)
         {
             if (selectRPS == CommonConst.RPS_CHOKI)
             {
-                rnd = CommonConst.RPS_GUU;
+                targetRPS = CommonConst.RPS_GUU;
             }
             else if (selectRPS == CommonConst.RPS_GUU)
             {
-                rnd = CommonConst.RPS_PAA;
+                targetRPS = CommonConst.RPS_PAA;
             }
             else if (selectRPS == CommonConst.RPS_PAA)
             {
-                rnd = CommonConst.RPS_CHOKI;
+                targetRPS = CommonConst.RPS_CHOKI;
             }
         }
         else if (result == CommonConst.DRAW)
         {
-            rnd = selectRPS;
+            targetRPS = selectRPS;
         }
         
 
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
         card.transform.DOMove(new Vector2(9f, 2.5f), 0.5f);
         // Sprites must be set right after instantiation so the cards never show the prefab's
         // default image.
-        rpsSet(selectRPS, rnd);
+        rpsSet(selectRPS, targetRPS);
         var seq = DOTween.Sequence();
         seq.Append(targetCard.transform.DOMoveX(3.0f, 0.5f)).SetDelay(0.5f);
         seq = DOTween.Sequence();
