@@ -26,7 +26,7 @@ public class CharacterViewManager : MonoBehaviour
     {
         foreach (Transform parentTransform in transform)
         {
-            DeactivateChildren(parentTransform.gameObject, false);
+            SetChildrenActive(parentTransform.gameObject, false);
         }
     }
 
@@ -149,11 +149,11 @@ public class CharacterViewManager : MonoBehaviour
     }
 
     //子のGameObjectの表示を切り替えるメソッド
-    void DeactivateChildren(GameObject g, bool a)
+    void SetChildrenActive(GameObject g, bool active)
     {
         foreach (Transform childTransform in g.transform)
         {
-            childTransform.gameObject.SetActive(a);
+            childTransform.gameObject.SetActive(active);
         }
     }
 }
