@@ -14,6 +14,7 @@ public class CustomSetting : MonoBehaviour
     public void SetBGM(float volume)
     {
         var audioManager = Engine.GetService<IAudioManager>();
+
         Debug.Log("BGM2b = " + volume);
 
         //ボリューム調整
@@ -29,6 +30,7 @@ public class CustomSetting : MonoBehaviour
     public void SetSE(float volume)
     {
         var audioManager = Engine.GetService<IAudioManager>();
+
         Debug.Log("SFX2b = " + volume);
 
         //ボリューム調整
